@@ -1,0 +1,2 @@
+public class MLabel : MUIComponent {
+}
