@@ -256,6 +256,7 @@ public class Game : MScene
 		}
 		// At zero lives the level ends with no stars.
 		if (livesLeft<=0) {
+			CancelInvoke("SetDancerMove");
 			Complete(false,0);
 		}
 

@@ -32,6 +32,7 @@ public class MPause : MScene {
 			getSound("UpSnd").play ();
 			(getButton("PauseBtn").GetComponent<Collider2D>()).enabled = true;
 			MApplication.instance.pause = false;
+			gameObject.active = false;
 		};
 		replayBtn.onDown = delegate(MButton a){
 			getSound("DownSnd").play ();
