@@ -213,7 +213,7 @@ namespace UnityEngine {
 			building = true;
 			levels.First (l => l.name == name).build ();
 			building = false;
-			foreach (GameObject g in scene.ToList ()) {
+			foreach (GameObject g in scene.Where (g => !g.transform.parent).ToList ()) {
 				wake (g);
 			}
 		}
