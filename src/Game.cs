@@ -257,6 +257,7 @@ public class Game : MScene
 		// At zero lives the level ends with no stars.
 		if (livesLeft<=0) {
 			CancelInvoke("SetDancerMove");
+			DisableColliders (false);
 			Complete(false,0);
 		}
 
@@ -302,9 +303,9 @@ public class Game : MScene
 		if (complete) {
 
 			winSnd.play();
-			// A win saves the stars and sets levels to the level after this one.
+			// A win saves the stars and unlocks the level after this one, if it is not yet unlocked.
 			MApplication.instance.profile.setStars(MApplication.instance.currentLevel, stars);
-			MApplication.instance.profile.levels = MApplication.instance.currentLevel + 1;
+			MApplication.instance.profile.levels = Mathf.Max(MApplication.instance.profile.levels, MApplication.instance.currentLevel + 1);
 
 		}
 		

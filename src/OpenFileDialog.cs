@@ -47,16 +47,15 @@ public class OpenFileDialog : MonoBehaviour
 	private void AddItemsOnLayout (string dir)
 	{
 		var items = new List<string> ();
-		// Destroys the previous listing before building the new one.
-		Clear ();
-		height = 0;
 		items.AddRange (Directory.GetDirectories (dir));
 		items.AddRange (Directory.GetFiles (dir));
+		// Destroys the previous listing once the new one is read, so a folder that can't be read
+		// leaves it in place.
+		Clear ();
+		height = 0;
 
 		foreach (string item in items) {
-			// Entries with no extension are treated as folders. A folder with a dot in its name
-			// counts as a file.
-			if (!Path.HasExtension (item)) {
+			if (Directory.Exists (item)) {
 				var obj = Instantiate (DirectoryPrefab);
 				// Splits on '/' only, taking the last segment as the shown name.
 				var splitted = item.Split ('/');
@@ -65,9 +64,9 @@ public class OpenFileDialog : MonoBehaviour
                     AddItem(name, item, obj);
                 
 			} else {
-				var extension = Path.GetExtension (item);
+				var extension = Path.GetExtension (item).ToLower ();
 				var name = Path.GetFileName (item);
-				// Only extensions containing lower-case "wav" or "mp3" get an entry. Other files
+				// Only extensions containing "wav" or "mp3", in any case, get an entry. Other files
 				// are skipped.
 				if (extension.Contains ("wav") || extension.Contains ("mp3")) {
 					var obj = Instantiate (FilePrefab);
@@ -101,14 +100,13 @@ public class OpenFileDialog : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// A path without an extension is opened as a folder. Otherwise the track goes to the selector
-	/// and the dialog closes.
+	/// A folder is opened. Otherwise the track goes to the selector and the dialog closes.
 	/// </summary>
 	public void Open (string path)
 	{
-		if (!Path.HasExtension (path)) {
-			CurrentDirectory = path;
+		if (Directory.Exists (path)) {
 			AddItemsOnLayout (path);
+			CurrentDirectory = path;
 		} else {
 			selector.OpenTrack (path);
 			gameObject.SetActive (false);

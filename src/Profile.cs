@@ -12,7 +12,10 @@ public class Profile {
 		get { return PlayerPrefs.GetInt ("levels"); }
 		set { PlayerPrefs.SetInt ("levels", value); }
 	}
+	/// <summary>
+	/// Keeps the level's best result.
+	/// </summary>
 	public void setStars (int level, int stars) {
-		PlayerPrefs.SetInt ("stars" + level, stars);
+		PlayerPrefs.SetInt ("stars" + level, Mathf.Max (PlayerPrefs.GetInt ("stars" + level), stars));
 	}
 }

@@ -12,8 +12,6 @@ public class TransformFormat : MonoBehaviour {
     void Start() {
         camera = GetComponent<Camera>();
         Debug.Log(Camera.main.aspect);
-        // Below 1.5 no branch runs, so the static aspectRatio keeps its previous value, or zero on
-        // first start.
         if (Camera.main.aspect >= 1.7)
         {
             aspectRatio.x = 16;
@@ -30,6 +28,12 @@ public class TransformFormat : MonoBehaviour {
         {
             aspectRatio.x = 3;
             aspectRatio.y = 2;
+        }
+
+        else
+        {
+            aspectRatio.x = 4;
+            aspectRatio.y = 3;
         }
 
         // Half-height in world units at 100 pixels per unit: 16:9 gives 1080 / 2 / 100 = 5.4.

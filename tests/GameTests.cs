@@ -48,6 +48,7 @@ public class GameTests {
 		Assert.StartsWith ("menu", GameObject.Find ("Music").GetComponent<AudioSource> ().clip.name);
 		Host.run (3.4f);
 		Assert.Equal ("GO!", game.startLbl.text);
+		PlayerPrefs.SetInt ("levels", 2);
 		for (int i = 1; i <= 3; i++) {
 			Host.click (game.buttons[game.dancer.GetInteger ("state") - 1]);
 			Assert.Equal (i + "/3", game.scoreLbl.text);
@@ -56,7 +57,7 @@ public class GameTests {
 		Assert.Equal ("You win!", game.finish.GetComponent<MFinish> ().label.text);
 		Assert.Equal (new[] { "ReadySnd", "GoSnd", "WinSnd" }, Host.played);
 		Assert.Equal (3, PlayerPrefs.GetInt ("stars0"));
-		Assert.Equal (1, MApplication.instance.profile.levels);
+		Assert.Equal (2, MApplication.instance.profile.levels);
 	}
 
 	[Fact]
@@ -76,6 +77,7 @@ public class GameTests {
 		move = game.dancer.GetInteger ("state");
 		Host.run (60);
 		Assert.Equal (move, game.dancer.GetInteger ("state"));
+		Assert.False (game.buttons[0].GetComponent<Collider2D> ().enabled);
 		Assert.DoesNotContain (game.finish.GetComponent<MFinish> ().fillStars, s => s.active);
 	}
 
@@ -115,6 +117,7 @@ public class GameTests {
 
 	[Fact]
 	public void ResultPopupFillsAStarASecondAndLeaves () {
+		PlayerPrefs.SetInt ("stars0", 3);
 		foreach (var (button, level) in new[] { ("FinishMenu", "Menu"), ("FinishContinue", "Levels"), ("FinishReplay", "Game"), ("Escape", "Levels") }) {
 			Game game = load<Game> ("Game");
 			game.Complete (true, 2);
@@ -126,6 +129,7 @@ public class GameTests {
 			Assert.Equal (2, Host.played.Count (s => s.StartsWith ("Flash")));
 			leave (button, level);
 		}
+		Assert.Equal (3, PlayerPrefs.GetInt ("stars0"));
 	}
 
 	[Fact]
@@ -160,8 +164,8 @@ public class GameTests {
 	[Fact]
 	public void DialogListsFoldersAndTracksAndPlaysOne () {
 		string dir = Directory.CreateTempSubdirectory ().FullName;
-		Directory.CreateDirectory (Path.Combine (dir, "sub"));
-		foreach (string file in new[] { "a.wav", "b.mp3", "c.txt" }) {
+		Directory.CreateDirectory (Path.Combine (dir, "album.1"));
+		foreach (string file in new[] { "a.wav", "b.mp3", "c.txt", "notes" }) {
 			File.WriteAllText (Path.Combine (dir, file), "");
 		}
 		OpenFileDialog dialog = load<OpenFileDialog> ("Menu");
@@ -170,8 +174,8 @@ public class GameTests {
 		Assert.Contains ("tmp", items ());
 		dialog.Open (dir);
 		Host.run (Host.step);
-		Assert.Equal (new[] { "a.wav", "b.mp3", "sub" }, items ());
-		click ("sub");
+		Assert.Equal (new[] { "a.wav", "album.1", "b.mp3" }, items ());
+		click ("album.1");
 		Host.run (Host.step);
 		Assert.Empty (items ());
 		dialog.DirectoryUp ();
@@ -202,7 +206,7 @@ public class GameTests {
 
 	[Fact]
 	public void CameraSizeFitsTheScreenFormat () {
-		foreach (var (aspect, size, scaleY) in new[] { (16f / 9, 5.4f, 1f), (1.6f, 6f, 10f / 9), (1.5f, 1.2f, 2f / 9) }) {
+		foreach (var (aspect, size, scaleY) in new[] { (16f / 9, 5.4f, 1f), (1.6f, 6f, 10f / 9), (1.5f, 1.2f, 2f / 9), (4f / 3, 1.8f, 3f / 9) }) {
 			Host.load ("Game");
 			Camera.main.aspect = aspect;
 			Host.run (Host.step);

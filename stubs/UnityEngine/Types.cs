@@ -136,6 +136,8 @@ namespace UnityEngine {
 	public static class Mathf {
 
 		public static float Min (float a, float b) => Math.Min (a, b);
+
+		public static int Max (int a, int b) => Math.Max (a, b);
 	}
 
 	public static class Time {
@@ -170,7 +172,7 @@ namespace UnityEngine {
 		/// </summary>
 		internal static Object Asset (string file) {
 			string name = Path.GetFileNameWithoutExtension (file);
-			return !File.Exists (file) ? null : Path.GetExtension (file) switch {
+			return !File.Exists (file) ? null : Path.GetExtension (file).ToLower () switch {
 				".png" => new Sprite { name = name },
 				".wav" or ".mp3" => new AudioClip { name = name },
 				_ => null
