@@ -12,7 +12,7 @@ public class Loader : MonoBehaviour {
 	public IEnumerator LoadLevelAsync(int level)
 	{
 		// Needs an object named "Loading" with a Text in the current scene.
-		Text text = GameObject.Find ("Loading").GetComponent<Text> () as Text;
+		Text text = GameObject.Find ("Loading").GetComponent<Text> ();
 		AsyncOperation async = Application.LoadLevelAsync (level);
 		
 		
@@ -32,7 +32,7 @@ public class Loader : MonoBehaviour {
 	/// </summary>
 	public IEnumerator LoadLevelAsync(string level)
 	{
-		Text text = GameObject.Find ("Loading").GetComponent<Text> () as Text;
+		Text text = GameObject.Find ("Loading").GetComponent<Text> ();
 		AsyncOperation async = Application.LoadLevelAsync (level);
 		
 		
