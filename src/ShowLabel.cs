@@ -8,7 +8,7 @@ public class ShowLabel : MonoBehaviour {
 
 	private bool visible = false;
 	private float time_vis;
-    private float t1 = 0;
+    private float elapsed = 0;
 
 	#endregion Private Variables
 
@@ -20,11 +20,11 @@ public class ShowLabel : MonoBehaviour {
 
 	void Update () {
 		if (visible) {
-            t1 += Time.deltaTime;
+            elapsed += Time.deltaTime;
             // A time of zero or less hides the label on the next frame.
-            if (t1 > time_vis) {
+            if (elapsed > time_vis) {
                 GetComponent<Renderer>().enabled = false;
-                t1 = 0;
+                elapsed = 0;
                 visible = false;
             }
 		}
@@ -37,7 +37,7 @@ public class ShowLabel : MonoBehaviour {
 	public void Show(string text, float time){
         visible = true;
         // Resetting restarts the countdown when Show is called while already visible.
-        t1 = 0;
+        elapsed = 0;
         time_vis = time;
 		transform.GetComponent<tk2dTextMesh>().text = text;
         GetComponent<Renderer>().enabled = true;
