@@ -211,12 +211,8 @@ public class Game : MScene
 		//level has points -> lvl completed
 		if (points==maxLvlMoves)
 		{
-			if(points==maxLvlMoves)
-			{
-
-				Debug.Log(livesLeft);
-				Complete(true,livesLeft);
-			}
+			Debug.Log(livesLeft);
+			Complete(true,livesLeft);
 			CancelInvoke("SetDancerMove");
 		}
 		//level hasn't been completed yet -> now is accepting input from dancer
