@@ -9,7 +9,7 @@ using Object = UnityEngine.Object;
 [assembly: CollectionBehavior (DisableTestParallelization = true)]
 
 /// <summary>
-/// Each job of the game, played through the start's levels as a player would.
+/// Each part of the game, played through the start's levels as a player would.
 /// </summary>
 public class GameTests {
 
